@@ -26,6 +26,7 @@ public class Movement : MonoBehaviour
     private void Awake()
     {
         controls = new PlayerControls();
+        controls.Enable();
 
     }
 
@@ -40,7 +41,9 @@ public class Movement : MonoBehaviour
     {
         if (thisControllerType == controllerType.keyboard)
         {
-
+            Vector2 input = controls.Player.Move.ReadValue<Vector2>();
+            horizontal = input.x;
+            vertical = input.y;
         }
     }
 
