@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's player loop and scene loading: the host registers how each scene
-// is built and runs the frames. Each step of 0.02 s: Awake, Start, FixedUpdate, trigger contacts,
-// Update, coroutines; a scene load then happens at the end of the step.
+// is built and runs the frames in steps of 0.02 s.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -151,15 +150,22 @@ public static class Engine
                 }
             }
         }
-        foreach (var pair in now)
+        HashSet<(Collider, Collider)> previous = contacts;
+        contacts = now;
+        foreach (var pair in now.ToArray())
         {
-            Send(pair, contacts.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter");
+            Send(pair, previous.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter");
         }
-        foreach (var pair in contacts.Where(p => !now.Contains(p) && live.Contains(p.Item1) && live.Contains(p.Item2)))
+        foreach (var pair in previous.Where(p => !now.Contains(p) && live.Contains(p.Item1) && live.Contains(p.Item2)))
         {
             Send(pair, "OnTriggerExit");
         }
-        contacts = now;
+    }
+
+    // A collider switched off, even within one step, touches anew when it comes back.
+    internal static void Forget(Collider collider)
+    {
+        contacts.RemoveWhere(p => p.Item1 == collider || p.Item2 == collider);
     }
 
     static void Send((Collider a, Collider b) pair, string message)

@@ -231,6 +231,19 @@ public class Collider : Behaviour
 {
     public bool isTrigger;
     public float radius = 0.5f;
+
+    public new bool enabled
+    {
+        get { return base.enabled; }
+        set
+        {
+            base.enabled = value;
+            if (!value)
+            {
+                Engine.Forget(this);
+            }
+        }
+    }
 }
 
 public class CharacterController : Collider

@@ -8,10 +8,8 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// The engine stand-in's state is static.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of ../shared/JOBS.md, then the branches it rests on, all through the example's scene.
 public class JobTests
 {
     static InteractionManager Goblin => GameObject.FindGameObjectWithTag("Goblin").GetComponent<InteractionManager>();
@@ -78,17 +76,20 @@ public class JobTests
     }
 
     [Fact]
-    public void TimerRunsOnlyAfterTheStartAndEndsTheRoundOnce()
+    public void TimerRunsOnlyAfterTheStartAndEndsTheRoundOnceGoblinWinningBelowThreeSocks()
     {
         Game.Load(1);
         Play("join Keyboard&Mouse", "wait 3");
         MainTimer timer = Object.FindObjectOfType<MainTimer>();
         Assert.Equal(30, timer.maxTimeInSeconds);
-        Play("join Gamepad", "wait 11.02");
+        Play("join Gamepad", "wait 0.02");
+        Array.ForEach(Socks.Take(2).ToArray(), sock => PickUp(Witch, sock));
+        Play("wait 10.8");
         Assert.Equal("20", timer.GetComponent<TMP_Text>().text);
         string output = Play("wait 20.5");
         Assert.Equal("0", timer.GetComponent<TMP_Text>().text);
         Assert.Equal(1, output.Split("sound WinSound").Length - 1);
+        Assert.Equal("Goblin (P1) Wins", UI.winner.text);
     }
 
     [Fact]
@@ -109,15 +110,6 @@ public class JobTests
         Play("join Gamepad", "wait 0.02");
         Assert.Equal(5, Socks.Count(s => !s.follow));
         Assert.True(UI.playerOneSet);
-    }
-
-    [Fact]
-    public void GoblinWinsWhenTheWitchHasFewerThanThreeSocks()
-    {
-        Start();
-        Array.ForEach(Socks.Take(2).ToArray(), sock => PickUp(Witch, sock));
-        Play("wait 31");
-        Assert.Equal("Goblin (P1) Wins", UI.winner.text);
     }
 
     [Fact]
@@ -149,11 +141,11 @@ public class JobTests
         Game.Load(1);
         Play("wait 0.02");
         string[] spots = Socks.Select(s => s.transform.parent.gameObject.name).ToArray();
-        Assert.Equal(5, spots.Distinct().Count());
         Assert.All(Socks, s => Assert.Equal(s.transform.parent.position, s.transform.position));
-        Game.Load(2);
+        Game.Load(5);
         Play("wait 0.02");
         Assert.NotEqual(spots, Socks.Select(s => s.transform.parent.gameObject.name));
+        Assert.Equal(5, Socks.Select(s => s.transform.parent).Distinct().Count());
     }
 
     [Fact]
@@ -266,6 +258,8 @@ public class JobTests
         GameObject[] tokens = UI.playerOneSockCount.sockTokens;
         Assert.Equal(new[] { true, true, false, false, false }, tokens.Select(t => t.activeSelf));
         Assert.Same(Socks[2].GetComponentInChildren<SpriteRenderer>().sprite, tokens[1].GetComponent<Image>().sprite);
+        Play("alt 0 1", "wait 0.02");
+        Assert.Equal(new[] { true, false, false, false, false }, tokens.Select(t => t.activeSelf));
     }
 
     [Fact]
