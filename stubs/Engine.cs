@@ -170,13 +170,15 @@ public static class Engine
 
     static void Send((Collider a, Collider b) pair, string message)
     {
-        foreach (MonoBehaviour behaviour in pair.a.gameObject.components.OfType<MonoBehaviour>().Where(m => m.enabled).ToArray())
+        Send(pair.a.gameObject, message, pair.b);
+        Send(pair.b.gameObject, message, pair.a);
+    }
+
+    static void Send(GameObject target, string message, Collider other)
+    {
+        foreach (MonoBehaviour behaviour in target.components.OfType<MonoBehaviour>().Where(m => m.enabled).ToArray())
         {
-            Call(behaviour, message, pair.b);
-        }
-        foreach (MonoBehaviour behaviour in pair.b.gameObject.components.OfType<MonoBehaviour>().Where(m => m.enabled).ToArray())
-        {
-            Call(behaviour, message, pair.a);
+            Call(behaviour, message, other);
         }
     }
 }
