@@ -13,7 +13,7 @@ public class SockSpawner : MonoBehaviour
         for (int i = 0; i < 5; i++)
         {
             int randomInt = Random.Range(0, spawnSpots.Count);
-            GameObject newGameObject =  Instantiate(socks[i],spawnSpots[randomInt].transform);
+            Instantiate(socks[i],spawnSpots[randomInt].transform);
             spawnSpots.RemoveAt(randomInt);
         }
     }
