@@ -30,9 +30,8 @@ public class PlayerMovement : MonoBehaviour
     {
         // Inside FixedUpdate, Time.deltaTime returns the fixed timestep. Input y moves along world
         // z.
-        Vector3 move = new Vector3(this.move.x, 0, this.move.y) * speed * Time.deltaTime;
-       transform.Translate(move, Space.World);
-        if (this.move.x != 0 || this.move.y != 0)
+        transform.Translate(new Vector3(move.x, 0, move.y) * speed * Time.deltaTime, Space.World);
+        if (move.x != 0 || move.y != 0)
         {
             walkAnim.Play("Walk");
             sound.enabled = true;
@@ -42,14 +41,14 @@ public class PlayerMovement : MonoBehaviour
             walkAnim.Play("Default");
             sound.enabled = false;
         }
-        if (this.move.x == 0 && this.move.y == 0)
+        if (move.x == 0 && move.y == 0)
         {
             
             return;
         }
         // Atan2(x, y) gives the yaw measured from +z: input (1,0) gives 90 degrees. Lerp eases
         // toward that yaw by turnSpeed times the timestep each step.
-        float angle = Mathf.Atan2(this.move.x, this.move.y);
+        float angle = Mathf.Atan2(move.x, move.y);
         Quaternion dir = Quaternion.Euler(0, angle * Mathf.Rad2Deg, 0);
         transform.rotation = Quaternion.Lerp(transform.rotation, dir, Time.deltaTime * turnSpeed);
     }
